@@ -88,7 +88,7 @@ public class HoverBall : MonoBehaviour {
         }
         // The vertical speed is always ±30 toward the target height, or 0 once exactly there. Near
         // the target it can overshoot back and forth.
-        Vector3 vector = ((Vector3.up * height) - transform.position).normalized * 30;
+        Vector3 vector = (Vector3.up * (height - transform.position.y)).normalized * 30;
         my_rig.velocity = new Vector3(my_rig.velocity.x, vector.y, my_rig.velocity.z);
     }
 
