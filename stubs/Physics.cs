@@ -107,7 +107,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        static Vector3 gravity = new Vector3(0, -9.81f, 0);
         static HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
 
         static IEnumerable<Collider> Colliders()
