@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class CarCamera : MonoBehaviour {
 
-    public Transform target;
+    private Transform target;
     public float distance = 6;
     public float height = 3;
 

@@ -85,9 +85,8 @@ namespace UnityEngine
     public class CapsuleCollider : Collider
     {
         public float height = 2;
-        public float radius = 0.5f;
 
-        internal override Vector3 box { get { return new Vector3(radius * 2, height, radius * 2); } }
+        internal override Vector3 box { get { return new Vector3(1, height, 1); } }
     }
 
     public class FixedJoint : Component
