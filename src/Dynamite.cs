@@ -12,12 +12,20 @@ public class Dynamite : MonoBehaviour {
     public float radius;
 
     private bool destroy;
+    private bool started;
 
     public GameObject explosion_particle;
 
 	// Use this for initialization
 	void Start () {
+        started = true;
         ScriptHelper.Instance.button_event.PressButton += ExplodeEvent;
+    }
+
+    void OnEnable()
+    {
+        // Start runs only once, so a dynamite that is enabled again subscribes here.
+        if (started) Start();
     }
 
     void OnDisable()

@@ -22,8 +22,6 @@ public class HoverBall : MonoBehaviour {
     {
         parent_rig = GetParentObject(transform).GetComponent<Rigidbody>();
 
-        Debug.Log(parent_rig.name);
-
         my_rig = GetComponent<Rigidbody>();
         joint = GetComponent<FixedJoint>();
 
@@ -34,12 +32,20 @@ public class HoverBall : MonoBehaviour {
             return;
         }
 
+        Debug.Log(parent_rig.name);
+
         // A height of 0 means unset; it falls back to the current world y. A saved height of
         // exactly 0 is therefore replaced.
         height = height == 0 ? transform.position.y : height;
 
         ScriptHelper.Instance.button_event.PressButton += Up;
         ScriptHelper.Instance.button_event.PressButton += Down;
+    }
+
+    void OnEnable()
+    {
+        // Start runs only once, so a hover ball that is enabled again subscribes here.
+        if (my_rig != null) Start();
     }
 
     void OnDisable()

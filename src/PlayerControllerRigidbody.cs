@@ -192,7 +192,7 @@ public class PlayerControllerRigidbody : MonoBehaviour {
         // Rotates the 2D input about Z by the signed angle. Input x and y are treated as the
         // ground plane's x and z.
         var new_dir =  (Quaternion.AngleAxis(angle_to, Vector3.forward) * move);
-        return new Vector3(new_dir.x, 0, new_dir.y);
+        return transform.TransformDirection(new Vector3(new_dir.x, 0, new_dir.y));
 
 
 	}

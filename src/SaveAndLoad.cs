@@ -15,7 +15,7 @@ public class SaveAndLoad : MonoBehaviour
 
     /// <summary>
     /// Sets the save folder before the saved level is loaded, so the load path is already built. On
-    /// Android it is under external storage and not created here.
+    /// Android it is under external storage. A missing folder is created.
     /// </summary>
     void Awake()
     {
@@ -31,10 +31,10 @@ public class SaveAndLoad : MonoBehaviour
         else
         {
             folder = "Assets/SavePc/";
-            if (!Directory.Exists(folder))
-            {
-                Directory.CreateDirectory(folder);
-            }
+        }
+        if (!Directory.Exists(folder))
+        {
+            Directory.CreateDirectory(folder);
         }
         LoadLevelOnStart();
     }
@@ -184,7 +184,14 @@ public class SaveAndLoad : MonoBehaviour
         // A null resolver stops the reader from fetching external DTDs or entities.
         reader.XmlResolver = null;
         XmlDocument doc = new XmlDocument();
-        doc.Load(reader);
+        try
+        {
+            doc.Load(reader);
+        }
+        finally
+        {
+            reader.Close();
+        }
         XmlNode root = doc.DocumentElement;
 
         foreach (XmlNode obj in root.ChildNodes)
@@ -278,8 +285,6 @@ public class SaveAndLoad : MonoBehaviour
                 spawnedItem.name = child.Name;
             }
         }
-
-        reader.Close();
     }
 
     private XmlAttribute attribute(string name, XmlDocument doc, float value)

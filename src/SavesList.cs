@@ -5,7 +5,7 @@ using System.IO;
 using System.Xml;
 
 /// <summary>
-/// Builds one load button for each .xml save in the save folder and handles deleting saves.
+/// Builds one load button for each readable .xml save in the save folder and handles deleting saves.
 /// </summary>
 public class SavesList : MonoBehaviour
 {
@@ -74,10 +74,22 @@ public class SavesList : MonoBehaviour
             XmlTextReader reader = new XmlTextReader(folder + f.Name);
             reader.XmlResolver = null;
             XmlDocument doc = new XmlDocument();
-            doc.Load(reader);
+            try
+            {
+                doc.Load(reader);
+            }
+            catch (XmlException)
+            {
+                // A damaged save gets no button; the others are still listed.
+                Destroy(b.gameObject);
+                continue;
+            }
+            finally
+            {
+                reader.Close();
+            }
             XmlNode root = doc.DocumentElement;
             loadButton.map = root.Name;
-            reader.Close();
 
             buttons.Add(b);
         }

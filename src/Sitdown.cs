@@ -33,6 +33,7 @@ public class Sitdown : MonoBehaviour {
     void OnDisable()
     {
         if (!sit) return;
+        sit = false;
 
         player.SetActive(true);
         // The player is placed 1.5 units to the seat's right and 2 units up, so it is not placed
@@ -52,6 +53,7 @@ public class Sitdown : MonoBehaviour {
         }
         sitdown_helper.ActiveButton(false);
         sitdown_helper.sit = false;
+        ScriptHelper.Instance.gui_manager.ChangeController(GUIManager.Controller_Type.Player);
     }
 
     public void Sit()

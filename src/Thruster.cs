@@ -29,6 +29,12 @@ public class Thruster : MonoBehaviour
         ScriptHelper.Instance.button_event.UpButton += NotPull;
     }
 
+    void OnEnable()
+    {
+        // Start runs only once, so a thruster that is enabled again subscribes here.
+        if (rig != null) Start();
+    }
+
     void OnDisable()
     {
         ScriptHelper.Instance.button_event.PressButton -= Push;

@@ -106,6 +106,8 @@ namespace UnityEngine
             active_self = value;
             foreach (MonoBehaviour b in was_running)
                 Engine.Send(b, "OnDisable");
+            foreach (MonoBehaviour b in transform.GetComponentsInChildren<MonoBehaviour>().Where(Engine.Running).Except(was_running))
+                Engine.Send(b, "OnEnable");
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)

@@ -23,6 +23,12 @@ public class Jobs : SandboxTest
         Vector3 moved = Find("Player").transform.position - start;
         Assert.True(moved.magnitude > 2);
         Assert.Equal(0.577f, moved.x / moved.z, 0.02f);
+        Frames(10);
+        Find("Player").transform.rotation = Quaternion.Euler(0, 90, 0);
+        start = Find("Player").transform.position;
+        Axis("Vertical", 1, 30);
+        moved = Find("Player").transform.position - start;
+        Assert.Equal(-1.732f, moved.x / moved.z, 0.05f);
     }
 
     [Fact]
@@ -83,6 +89,8 @@ public class Jobs : SandboxTest
         Get<Parameter>("Managers").SetThusterPull(2);
         GameObject thruster = Place(Engine.prefabs["Thruster"]);
         Rigidbody cube = thruster.transform.GetComponentInParent<Rigidbody>();
+        thruster.SetActive(false);
+        thruster.SetActive(true);
         Get<ButtonEvent>("Managers").ButtonDown(1);
         Frames(10);
         Assert.True(Get<ParticleSystem>("Fire").isPlaying);
@@ -102,6 +110,8 @@ public class Jobs : SandboxTest
         GameObject ball = Place(Engine.prefabs["HoverBall"]);
         HoverBall hover = ball.GetComponent<HoverBall>();
         Assert.Equal(10, ball.transform.position.x);
+        ball.SetActive(false);
+        ball.SetActive(true);
         float height = hover.height;
         Press(3, 1);
         Assert.Equal(height + 1, hover.height, 0.001f);
@@ -119,6 +129,8 @@ public class Jobs : SandboxTest
         Get<Parameter>("Managers").SetDynamiteButton(5);
         GameObject dynamite = Place(Engine.prefabs["Dynamite"]);
         Frames(20);
+        dynamite.SetActive(false);
+        dynamite.SetActive(true);
         Press(5, 1);
         Frames(45);
         Assert.True(dynamite);
@@ -201,6 +213,9 @@ public class Jobs : SandboxTest
         sitdown.SitDown();
         Assert.True(Find("ChairCamera").activeSelf);
         Assert.True(Get<Sitdown>("Chair").sit);
+        Find("Chair").SetActive(false);
+        Assert.True(Find("Player").activeSelf);
+        Assert.True(Find("PlayerControls").activeSelf);
     }
 
     [Fact]

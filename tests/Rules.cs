@@ -27,14 +27,19 @@ public class Rules : SandboxTest
     public void Saves_list_shows_xml_files_by_the_name_before_the_first_dot()
     {
         File.WriteAllText("Assets/SavePc/notes", "");
+        File.WriteAllText("Assets/SavePc/damaged.xml", "<Sandbox><Cube");
         Get<SaveAndLoad>("Managers").Save("my.house");
         Get<SavesList>("Managers").GetListSaves();
+        Frames(1);
         Assert.Equal("my", Object.FindObjectsOfType<LoadButton>().Single().save_name);
     }
 
     [Fact]
-    public void Thruster_on_a_static_object_does_nothing()
+    public void Thruster_and_hover_ball_on_a_static_object_do_nothing()
     {
+        TextWriter console = System.Console.Out;
+        StringWriter log = new StringWriter();
+        System.Console.SetOut(log);
         Get<Parameter>("Managers").SetThusterPush(1);
         Axis("Mouse Y", -2, 60);
         Frames(30);
@@ -43,6 +48,10 @@ public class Rules : SandboxTest
         Press(1, 5);
         Assert.False(Get<ParticleSystem>("Fire").isPlaying);
         Assert.Equal(Vector3.zero, Get<Rigidbody>("Cube").velocity);
+        Place(Engine.prefabs["HoverBall"]);
+        Frames(3);
+        System.Console.SetOut(console);
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     [Fact]
