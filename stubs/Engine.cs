@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's object model and player loop (UnityEngine.Object, GameObject,
-// Component, Behaviour, MonoBehaviour, Transform, coroutines): messages are called by name, as Unity
+// Component, MonoBehaviour, Transform, coroutines): messages are called by name, as Unity
 // does. Engine is the host's side: it runs one frame and holds the scene, the prefabs and the levels.
 using System;
 using System.Collections;
@@ -148,11 +148,6 @@ namespace UnityEngine
         }
     }
 
-    public class Behaviour : Component
-    {
-        public bool enabled = true;
-    }
-
     public class WaitForSeconds
     {
         internal float seconds;
@@ -160,7 +155,7 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Component
     {
         internal bool awoken, started;
         internal List<KeyValuePair<IEnumerator, float>> coroutines = new List<KeyValuePair<IEnumerator, float>>();
@@ -284,7 +279,7 @@ namespace UnityEngine
 
         internal static bool Running(MonoBehaviour b)
         {
-            return !b.destroyed && b.awoken && b.enabled && b.gameObject.activeInHierarchy;
+            return !b.destroyed && b.awoken && b.gameObject.activeInHierarchy;
         }
 
         static List<MonoBehaviour> Behaviours()

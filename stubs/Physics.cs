@@ -11,7 +11,6 @@ namespace UnityEngine
     public enum ForceMode
     {
         Force,
-        Acceleration,
         Impulse,
         VelocityChange
     }
@@ -35,7 +34,7 @@ namespace UnityEngine
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
-            float step = mode == ForceMode.Force || mode == ForceMode.Acceleration ? Time.deltaTime : 1;
+            float step = mode == ForceMode.Force ? Time.deltaTime : 1;
             float per_mass = mode == ForceMode.Force || mode == ForceMode.Impulse ? 1 / mass : 1;
             velocity += force * step * per_mass;
         }
