@@ -5,7 +5,7 @@ public class Sitdown : MonoBehaviour {
 
     public enum Type
     {
-        Сhair,
+        Chair,
         Car
     };
 
@@ -40,7 +40,7 @@ public class Sitdown : MonoBehaviour {
         // inside the vehicle's collider.
         player.transform.position = transform.position + transform.right * 1.5f + Vector3.up * 2;
 
-        if (type == Type.Сhair)
+        if (type == Type.Chair)
         {
             if(camera != null)
                 camera.SetActive(false);
@@ -64,7 +64,7 @@ public class Sitdown : MonoBehaviour {
 
         player.SetActive(false);
 
-        if (type == Type.Сhair)
+        if (type == Type.Chair)
         {
             if(camera != null)
                 camera.SetActive(true);
@@ -85,7 +85,7 @@ public class Sitdown : MonoBehaviour {
         player.SetActive(true);
         player.transform.position = transform.position + transform.right * 1.5f + Vector3.up * 2;
 
-        if (type == Type.Сhair)
+        if (type == Type.Chair)
         {
             if (camera != null)
                 camera.SetActive(false);
