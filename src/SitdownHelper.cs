@@ -43,7 +43,7 @@ public class SitdownHelper : MonoBehaviour {
         }
         else
         {
-            FindNeatVehicleAndSit();
+            FindNearestVehicleAndSit();
         }
     }
 
@@ -51,20 +51,20 @@ public class SitdownHelper : MonoBehaviour {
     /// Picks the nearest Sitdown in the whole scene, not only the one whose trigger was entered. If
     /// none exists, nothing changes.
     /// </summary>
-    void FindNeatVehicleAndSit()
+    void FindNearestVehicleAndSit()
     {
         float minDistance = float.MaxValue;
         Transform nearObj = null;
 
-        Sitdown[] gameObjects = FindObjectsOfType<Sitdown>();
-        foreach (Sitdown gam in gameObjects)
+        Sitdown[] seats = FindObjectsOfType<Sitdown>();
+        foreach (Sitdown seat in seats)
         {
-            float distance = Vector3.Distance(player.position, gam.transform.position);
+            float distance = Vector3.Distance(player.position, seat.transform.position);
 
             if (minDistance > distance)
             {
                 minDistance = distance;
-                nearObj = gam.transform;
+                nearObj = seat.transform;
             }
         }
 
