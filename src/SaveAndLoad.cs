@@ -214,7 +214,7 @@ public class SaveAndLoad : MonoBehaviour
                 continue;
             }
 
-            Rigidbody spawnedRig = Instantiate(rig, pos, Quaternion.identity) as Rigidbody;
+            Rigidbody spawnedRig = Instantiate(rig, pos, Quaternion.identity);
 
             // The body is made kinematic while it is placed, so setting the pose does not act as a
             // physics move. Only then are the saved kinematic flag and velocity applied.
@@ -224,7 +224,7 @@ public class SaveAndLoad : MonoBehaviour
             spawnedRig.isKinematic = isKinematic;
             spawnedRig.useGravity = useGravity;
             spawnedRig.velocity = vel;
-            spawnedRig.name = obj.Name; ;
+            spawnedRig.name = obj.Name;
 
             Dynamite dynamite = spawnedRig.GetComponent<Dynamite>();
 
@@ -246,7 +246,7 @@ public class SaveAndLoad : MonoBehaviour
                     continue;
                 }
 
-                GameObject spawnedItem = Instantiate(item, Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject spawnedItem = Instantiate(item, Vector3.zero, Quaternion.identity);
 
                 Rigidbody itemRig = spawnedItem.GetComponent<Rigidbody>();
                 Thruster thruster = spawnedItem.GetComponent<Thruster>();
