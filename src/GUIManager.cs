@@ -12,22 +12,16 @@ public class GUIManager : MonoBehaviour {
         Car
     }
 
-    public enum Controller_Type
-    {
-        Player,
-        Car
-    }
-
     public ControllerType controller_type;
 
     public GameObject player_controls;
     public GameObject car_controls;
 
-    public void ChangeController(Controller_Type type)
+    public void ChangeController(ControllerType type)
     {
-        bool car = type == Controller_Type.Car;
+        bool car = type == ControllerType.Car;
         player_controls.SetActive(!car);
         car_controls.SetActive(car);
-        controller_type = car ? ControllerType.Car : ControllerType.Joystick;
+        controller_type = type;
     }
 }

@@ -53,7 +53,7 @@ public class Sitdown : MonoBehaviour {
         }
         sitdown_helper.ActiveButton(false);
         sitdown_helper.sit = false;
-        ScriptHelper.Instance.gui_manager.ChangeController(GUIManager.Controller_Type.Player);
+        ScriptHelper.Instance.gui_manager.ChangeController(GUIManager.ControllerType.Joystick);
     }
 
     public void Sit()

@@ -38,7 +38,7 @@ public class SitdownHelper : MonoBehaviour {
             last_sitdown.StandUp();
             last_sitdown = null;
             sit = false;
-            gui_manager.ChangeController(GUIManager.Controller_Type.Player);
+            gui_manager.ChangeController(GUIManager.ControllerType.Joystick);
 
         }
         else
@@ -78,7 +78,7 @@ public class SitdownHelper : MonoBehaviour {
         last_sitdown.Sit();
 
         sit = true;
-        gui_manager.ChangeController(GUIManager.Controller_Type.Car);
+        gui_manager.ChangeController(GUIManager.ControllerType.Car);
     }
 
 }
