@@ -8,7 +8,7 @@ using UnityStandardAssets.Vehicles.Car;
 using Xunit;
 
 /// <summary>
-/// One test a job of shared/DESIGN.md.
+/// One test for each job of the game (the README lists them).
 /// </summary>
 public class Jobs : SandboxTest
 {
